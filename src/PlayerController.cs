@@ -149,7 +149,7 @@ public class PlayerController : MonoBehaviour
 		// can miss it.
 		if (controlEnabled && !isAI) {
 			//player input for rolling left/right and thrust
-			if (controlType == OptionsManager.ControllerType.KeyboardOnly) {
+			if (controlType == OptionsManager.ControllerType.Keyboard) {
 				if (Input.GetButtonDown (playerIDString + "BoostKeyboard")) {
 					FireBoost ();
 				}
@@ -192,7 +192,7 @@ public class PlayerController : MonoBehaviour
 	{
 		if (controlEnabled && !isAI) {
 			//player input for rolling left/right and thrust
-			if (controlType == OptionsManager.ControllerType.KeyboardOnly) {
+			if (controlType == OptionsManager.ControllerType.Keyboard) {
 
 				// Each key adds 2 to match the 0..2 trigger range below. Pressing both keys
 				// cancels to zero thrust.
