@@ -146,7 +146,7 @@ public class JobTests : Game
         Play();
         Press("OneBoostKeyboard");
         Vector3 before = Body(2).velocity;
-        Collider tip = Scene.Child(scene.Rider(1), "Tip").GetComponent<Collider>();
+        Collider tip = scene.Find("1.tip");
         Assert.True(scene.Touch(tip, scene.Find("2")));
         Vector3 away = (scene.Rider(2).transform.position - tip.transform.position).normalized;
         Assert.Equal((before + away * 10.0f).ToString(), Body(2).velocity.ToString());

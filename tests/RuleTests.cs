@@ -29,14 +29,14 @@ public class RuleTests : Game
     public void TipPushesOnlyWhileBoostingAndNeverItsOwnRider()
     {
         Play();
-        GameObject tip = Scene.Child(scene.Rider(1), "Tip");
+        Collider tip = scene.Find("1.tip");
         Vector3 before = Body(2).velocity;
-        Assert.True(scene.Touch(tip.GetComponent<Collider>(), scene.Find("2")));
+        Assert.True(scene.Touch(tip, scene.Find("2")));
         Assert.Equal(before.ToString(), Body(2).velocity.ToString());
         Press("OneBoostKeyboard");
-        Assert.False(scene.Touch(tip.GetComponent<Collider>(), scene.Find("1")));
+        Assert.False(scene.Touch(tip, scene.Find("1")));
         before = Body(1).velocity;
-        tip.SendMessage("OnTriggerEnter", scene.Find("1"));
+        tip.gameObject.SendMessage("OnTriggerEnter", scene.Find("1"));
         Assert.Equal(before.ToString(), Body(1).velocity.ToString());
     }
 
