@@ -203,7 +203,7 @@ public class AIController : MonoBehaviour
 
                     // Arriving within 0.75 units ends the state early, before trackDuration runs
                     // out.
-                    if (Vector3.Distance(this.transform.position, trackedPOIGO.transform.position) < 0.75f)
+                    if (Vector3.Distance(this.transform.position, trackedPOIGO.transform.position) < 0.75f || Time.time - trackStartTime > trackDuration)
                     {
                         PickNewState();
                     }

@@ -88,6 +88,27 @@ public class RuleTests : Game
     }
 
     [Fact]
+    public void ComputerRiderGivesUpAWaypointItCannotReach()
+    {
+        Play();
+        GameObject ai = scene.Rider(3);
+        // Held in place, as if blocked, so it never comes near a waypoint.
+        Body(3).isKinematic = true;
+        while (Aims(ai, "Player") || !Aims(ai, "Waypoint"))
+        {
+            Assert.True(Time.time < 30.0f);
+            Wait(Engine.FrameTime);
+        }
+        // A state lasts at most 2 s, so within 10 s it has chased a rider.
+        float start = Time.time;
+        while (!Aims(ai, "Player") || Aims(ai, "Waypoint"))
+        {
+            Assert.True(Time.time < start + 10.0f);
+            Wait(Engine.FrameTime);
+        }
+    }
+
+    [Fact]
     public void ControllerModeReadsTheAxesAndNotTheKeyboard()
     {
         scene.Click("Options");
