@@ -300,7 +300,7 @@ public class GameManager : MonoBehaviour
 
         while (numberOfPlayers > i)
         {
-            GameObject p = (GameObject)Instantiate(PlayerPrefab, SpawnPoints[i].position, SpawnPoints[i].rotation);
+            GameObject p = Instantiate(PlayerPrefab, SpawnPoints[i].position, SpawnPoints[i].rotation);
             PlayerController controller = p.GetComponent<PlayerController>();
 
             if (i == 0)
@@ -331,7 +331,7 @@ public class GameManager : MonoBehaviour
  
         while (i < 3)
         {
-            GameObject ai = (GameObject)Instantiate(AIPrefab, SpawnPoints[i].position, SpawnPoints[i].rotation);
+            GameObject ai = Instantiate(AIPrefab, SpawnPoints[i].position, SpawnPoints[i].rotation);
             ai.GetComponent<PlayerController>().SetPlayerColor(this.GetComponent<CanvasManager>().GetPlayerColor(i + 1));
             ai.GetComponent<PlayerController>().SetPlayerNumber(i + 1);
             ai.GetComponent<PlayerController>().EnableAI(true);
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
             DestroyImmediate(w);
         }
 
-        Instantiate(wallPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate(wallPrefab, Vector3.zero, Quaternion.identity);
         // Control stays off until the countdown reaches GO.
         ToggleAllPlayerControl(false);
         canvas.ToggleMainMenu(false);
