@@ -80,8 +80,6 @@ public class AIController : MonoBehaviour
         trackedPlayer = -1;
         trackedPOI = -1;
 
-        string tf = String.Empty;
-
         if (nextState == 0)
         {
             // Once no targets remain, lastMan is set and never cleared, so this opponent stops
@@ -95,12 +93,10 @@ public class AIController : MonoBehaviour
             state = AIController.AIState.TrackingPlayer;
             trackedPlayer = UnityEngine.Random.Range(0, players.Count);
             player = players[trackedPlayer] as GameObject;
-            tf = "Tracking Player for ";
         }
         else
         {
             state = AIController.AIState.TrackingPOI;
-            tf = "Tracking POI for ";
         }
 
 
@@ -108,8 +104,6 @@ public class AIController : MonoBehaviour
         trackStartTime = Time.time;
         // The float Range includes both ends, so a state lasts 0.5 to 2.0 seconds.
         trackDuration = UnityEngine.Random.Range(0.5f, 2.0f);
-
-        tf += trackDuration + " seconds.";
 
     }
 
