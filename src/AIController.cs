@@ -124,11 +124,11 @@ public class AIController : MonoBehaviour
 
                         if (!(players[trackedPlayer] as GameObject).GetComponent<PlayerController>().IsDead())
                         {
-                            Vector3 myPos = (players[trackedPlayer] as GameObject).transform.position - this.transform.position;
+                            Vector3 toTarget = (players[trackedPlayer] as GameObject).transform.position - this.transform.position;
                             // Flattened so LookRotation only turns the body about the vertical
                             // axis.
-                            myPos.y = 0.0f;
-                            Quaternion rotation = Quaternion.LookRotation(myPos);
+                            toTarget.y = 0.0f;
+                            Quaternion rotation = Quaternion.LookRotation(toTarget);
                             // Quaternion.Lerp clamps t to 1, so the default rotateTorque of 10
                             // turns fully to the target each step.
                             this.transform.rotation = Quaternion.Lerp(this.transform.rotation, rotation, rotateTorque);
@@ -178,9 +178,9 @@ public class AIController : MonoBehaviour
 
 
 
-                    Vector3 myPos = trackedPOIGO.transform.position - this.transform.position;
-                    myPos.y = 0.0f;
-                    Quaternion rotation = Quaternion.LookRotation(myPos);
+                    Vector3 toTarget = trackedPOIGO.transform.position - this.transform.position;
+                    toTarget.y = 0.0f;
+                    Quaternion rotation = Quaternion.LookRotation(toTarget);
                     this.transform.rotation = Quaternion.Lerp(this.transform.rotation, rotation, rotateTorque);
                     this.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * moveSpeed);
 
