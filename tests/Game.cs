@@ -26,6 +26,19 @@ public abstract class Game
     }
 
     /// <summary>
+    /// Runs the game a frame at a time until the condition holds, failing once the game time
+    /// reaches the deadline.
+    /// </summary>
+    protected static void WaitUntil(Func<bool> condition, float deadline)
+    {
+        while (!condition())
+        {
+            Assert.True(Time.time < deadline);
+            Wait(Engine.FrameTime);
+        }
+    }
+
+    /// <summary>
     /// Clicks Play and runs the countdown out to GO.
     /// </summary>
     protected void Play()

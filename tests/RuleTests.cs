@@ -73,11 +73,7 @@ public class RuleTests : Game
         GameObject ai = scene.Rider(3);
         GameObject target = scene.Rider(2);
         // Chasing it, and not merely heading for a waypoint behind it.
-        while (!Faces(ai, target.transform.position) || Aims(ai, "Waypoint"))
-        {
-            Assert.True(Time.time < 30.0f);
-            Wait(Engine.FrameTime);
-        }
+        WaitUntil(() => Faces(ai, target.transform.position) && !Aims(ai, "Waypoint"), 30.0f);
         scene.Fall(2);
         Wait(0.1f);
         for (int frame = 0; frame < 30; frame++)
@@ -94,18 +90,9 @@ public class RuleTests : Game
         GameObject ai = scene.Rider(3);
         // Held in place, as if blocked, so it never comes near a waypoint.
         Body(3).isKinematic = true;
-        while (Aims(ai, "Player") || !Aims(ai, "Waypoint"))
-        {
-            Assert.True(Time.time < 30.0f);
-            Wait(Engine.FrameTime);
-        }
+        WaitUntil(() => !Aims(ai, "Player") && Aims(ai, "Waypoint"), 30.0f);
         // A state lasts at most 2 s, so within 10 s it has chased a rider.
-        float start = Time.time;
-        while (!Aims(ai, "Player") || Aims(ai, "Waypoint"))
-        {
-            Assert.True(Time.time < start + 10.0f);
-            Wait(Engine.FrameTime);
-        }
+        WaitUntil(() => Aims(ai, "Player") && !Aims(ai, "Waypoint"), Time.time + 10.0f);
     }
 
     [Fact]
